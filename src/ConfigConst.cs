@@ -11,7 +11,7 @@ namespace Brisalin.IBOSS.PRD.WCF.WindowsService
         static ConfigConst()
         {
             StartupPath = AppDomain.CurrentDomain.BaseDirectory;
-            ConfigFile = StartupPath + "Config.ini";
+            ConfigFile = Path.Combine(StartupPath, "Config.ini");
         }
 
         private static string m_StartupPath;

@@ -1,0 +1,8 @@
+using System;
+
+namespace Brisalin.IBOSS.PRD.WCF.Services
+{
+    public class ServiceEventArgs : EventArgs
+    {
+    }
+}
