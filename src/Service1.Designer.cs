@@ -29,16 +29,17 @@ namespace Brisalin.IBOSS.PRD.WCF.WindowsService
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
+            this.timer1 = new System.Timers.Timer();
+            this.components.Add(this.timer1);
             // 
             // timer1
             // 
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.timer1.Elapsed += new System.Timers.ElapsedEventHandler(this.timer1_Tick);
 
             this.ServiceName = "ALVITIA.IBOSS.PRD.WS";
         }
 
-        private System.Windows.Forms.Timer timer1;
+        private System.Timers.Timer timer1;
 
         #endregion
     }

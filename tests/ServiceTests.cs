@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.ServiceModel;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Brisalin.IBOSS.PRD.Basics.DataAccess;
 using Brisalin.IBOSS.PRD.Basics.Library;
 using Brisalin.IBOSS.PRD.WCF.Services;
@@ -45,6 +47,13 @@ namespace Brisalin.IBOSS.PRD.WCF.WindowsService.Tests
 
             using (var service = new Service1())
             {
+                // the hourly GC timer ticks with no message loop
+                var timer = (System.Timers.Timer)typeof(Service1).GetField("timer1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+                int collections = GC.CollectionCount(GC.MaxGeneration);
+                timer.Interval = 100;
+                Thread.Sleep(1000);
+                Assert.True(GC.CollectionCount(GC.MaxGeneration) > collections);
+
                 service.SetConfigData();
                 Assert.Contains("Password=iboss;", DataManager.ConnectionString);
 
