@@ -180,7 +180,7 @@ namespace Brisalin.IBOSS.PRD.WCF.WindowsService
             {
                 //日志开关
                 LogControl = false;
-                LogControl = INIUtility.ReadIniData(ConfigFile, "LogSetting", "LogControl").ToUpper().Equals("TRUE") ? true : false;
+                LogControl = INIUtility.ReadIniData(ConfigFile, "LogSetting", "LogControl").ToUpper().Equals("TRUE");
 
                 //日志文件
                 LogFileName = INIUtility.ReadIniData(ConfigFile, "LogSetting", "LogFileName");
